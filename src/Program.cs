@@ -5,6 +5,7 @@
  */
 using System;
 using System.IO;
+using System.Net;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Web.Script.Serialization;
@@ -50,5 +51,19 @@ internal static class Program {
 			return form.AutoDir != null ? MainForm.AutoExit : 0;
 		}
 	}
+}
+internal static class Http {
+	static string Url = Environment.GetEnvironmentVariable("XIYOU_URL") ?? "http://127.0.0.1:8081/";
+	public static void Init() { ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12; }
+	// Downloads the files that files.json names into dir.
+	public static void Fetch(string dir) {
+		Directory.CreateDirectory(dir);
+		using (WebClient w = new WebClient())
+			foreach (string n in new JavaScriptSerializer().Deserialize<string[]>(w.DownloadString(Url + "files.json")))
+				w.DownloadFile(Url + n, Path.Combine(dir, n));
+	}
+}
+internal static class Log {
+	public static void W(string s) { File.AppendAllText("XiyouDownloader.log", DateTime.Now + " " + s + "\r\n"); }
 }
 }
